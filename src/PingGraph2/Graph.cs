@@ -72,18 +72,20 @@ namespace PingGraph2
 			
 			// have to work backwards from now
 			TimeSpan traverse = new TimeSpan(0);
+			DateTime now = DateTime.Now.Subtract(DataStore.timeDelay);
 			
 			// Walks backwards one tidy interval per pass until it goes past the window. Each
-			// BackUp call is strictly earlier, so the loop ends.
+			// pass starts from the same now, so each BackUp call is strictly earlier, and the
+			// loop ends.
 			while (traverse.TotalHours <= DataStore.timeWindow.TotalHours)
 			{
-				DateTime backOne = DateTime.Now.Subtract(DataStore.timeDelay).Subtract(traverse);
+				DateTime backOne = now.Subtract(traverse);
 				
 				// find a "nice" small time to go back to
 				backOne = BackUp(backOne);
 				
 				// see how far back it is from NOW
-				traverse = DateTime.Now.Subtract(DataStore.timeDelay).Subtract(backOne);
+				traverse = now.Subtract(backOne);
 				
 				// The last BackUp result can fall beyond the window, so it is tested again before
 				// drawing.

@@ -22,7 +22,7 @@ namespace PingGraph2
 				return -1;
 
 			System.Diagnostics.Process p = new System.Diagnostics.Process();
-			p.StartInfo.FileName = "PING.EXE ";
+			p.StartInfo.FileName = "PING.EXE";
 			// HostName passed the pattern above, so it has no spaces and cannot start with '-',
 			// and ping cannot read it as a switch.
 			p.StartInfo.Arguments = "-w " + iMaxTime.ToString() + " -n 1 -l " + iSize.ToString() + " " + HostName;
