@@ -14,7 +14,9 @@ namespace PingGraph2
 		public DataStore dataStore;
 		private System.Windows.Forms.MainMenu mainMenu;
 		private System.Windows.Forms.MenuItem menuItemFile;
-		private System.Windows.Forms.MenuItem menuItemExit;
+		public System.Windows.Forms.MenuItem menuItemSave;
+		private System.Windows.Forms.MenuItem menuItemFileSeparator;
+		public System.Windows.Forms.MenuItem menuItemExit;
 		private System.Windows.Forms.MenuItem menuItemHost;
 		public System.Windows.Forms.MenuItem menuItemAdd;
 		public System.Windows.Forms.MenuItem menuItemEdit;
@@ -26,6 +28,10 @@ namespace PingGraph2
 		private System.Windows.Forms.MenuItem menuItem1Week;
 		private System.Windows.Forms.MenuItem menuItem1Month;
 		private System.Windows.Forms.MenuItem menuItem1Year;
+		private System.Windows.Forms.MenuItem menuItemTools;
+		public System.Windows.Forms.MenuItem menuItemConfig;
+		private System.Windows.Forms.MenuItem menuItemHelp;
+		public System.Windows.Forms.MenuItem menuItemAbout;
 		public System.Windows.Forms.StatusBar statusBar;
 		private System.Windows.Forms.StatusBarPanel statusBarPanelStatus;
 		public System.Windows.Forms.ListView listView;
@@ -95,6 +101,8 @@ namespace PingGraph2
 			this.components = new System.ComponentModel.Container();
 			this.mainMenu = new System.Windows.Forms.MainMenu();
 			this.menuItemFile = new System.Windows.Forms.MenuItem();
+			this.menuItemSave = new System.Windows.Forms.MenuItem();
+			this.menuItemFileSeparator = new System.Windows.Forms.MenuItem();
 			this.menuItemExit = new System.Windows.Forms.MenuItem();
 			this.menuItemHost = new System.Windows.Forms.MenuItem();
 			this.menuItemAdd = new System.Windows.Forms.MenuItem();
@@ -107,6 +115,10 @@ namespace PingGraph2
 			this.menuItem1Week = new System.Windows.Forms.MenuItem();
 			this.menuItem1Month = new System.Windows.Forms.MenuItem();
 			this.menuItem1Year = new System.Windows.Forms.MenuItem();
+			this.menuItemTools = new System.Windows.Forms.MenuItem();
+			this.menuItemConfig = new System.Windows.Forms.MenuItem();
+			this.menuItemHelp = new System.Windows.Forms.MenuItem();
+			this.menuItemAbout = new System.Windows.Forms.MenuItem();
 			this.statusBar = new System.Windows.Forms.StatusBar();
 			this.statusBarPanelStatus = new System.Windows.Forms.StatusBarPanel();
 			this.listView = new System.Windows.Forms.ListView();
@@ -128,18 +140,33 @@ namespace PingGraph2
 			this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					 this.menuItemFile,
 																					 this.menuItemHost,
-																					 this.menuItemView});
+																					 this.menuItemView,
+																					 this.menuItemTools,
+																					 this.menuItemHelp});
 			// 
 			// menuItemFile
 			// 
 			this.menuItemFile.Index = 0;
 			this.menuItemFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																						 this.menuItemSave,
+																						 this.menuItemFileSeparator,
 																						 this.menuItemExit});
 			this.menuItemFile.Text = "&File";
 			// 
+			// menuItemSave
+			// 
+			this.menuItemSave.Index = 0;
+			this.menuItemSave.Text = "&Save";
+			this.menuItemSave.Click += new System.EventHandler(this.menuItemSave_Click);
+			// 
+			// menuItemFileSeparator
+			// 
+			this.menuItemFileSeparator.Index = 1;
+			this.menuItemFileSeparator.Text = "-";
+			// 
 			// menuItemExit
 			// 
-			this.menuItemExit.Index = 0;
+			this.menuItemExit.Index = 2;
 			this.menuItemExit.Text = "E&xit";
 			this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
 			// 
@@ -223,6 +250,32 @@ namespace PingGraph2
 			this.menuItem1Year.RadioCheck = true;
 			this.menuItem1Year.Text = "1 Year";
 			this.menuItem1Year.Click += new System.EventHandler(this.menuItemTimeWindow_Click);
+			// 
+			// menuItemTools
+			// 
+			this.menuItemTools.Index = 3;
+			this.menuItemTools.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																						  this.menuItemConfig});
+			this.menuItemTools.Text = "&Tools";
+			// 
+			// menuItemConfig
+			// 
+			this.menuItemConfig.Index = 0;
+			this.menuItemConfig.Text = "&Configuration...";
+			this.menuItemConfig.Click += new System.EventHandler(this.menuItemConfig_Click);
+			// 
+			// menuItemHelp
+			// 
+			this.menuItemHelp.Index = 4;
+			this.menuItemHelp.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																						 this.menuItemAbout});
+			this.menuItemHelp.Text = "&Help";
+			// 
+			// menuItemAbout
+			// 
+			this.menuItemAbout.Index = 0;
+			this.menuItemAbout.Text = "&About...";
+			this.menuItemAbout.Click += new System.EventHandler(this.menuItemAbout_Click);
 			// 
 			// statusBar
 			// 
@@ -365,6 +418,11 @@ namespace PingGraph2
 		/// </summary>
 		private void FormMain_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			if (DataStore.bVerifyExit && MessageBox.Show("Do you really want to exit?", Application.ProductName, MessageBoxButtons.YesNo) == DialogResult.No)
+			{
+				e.Cancel = true;
+				return;
+			}
 			timerUpdate.Stop();
 			DataStore.bIconic = (this.WindowState == FormWindowState.Minimized);
 			if (this.WindowState == FormWindowState.Normal)
@@ -374,6 +432,11 @@ namespace PingGraph2
 			}
 			dataStore.WriteDataStore(statusBar);
 			dataStore.KillThread();
+		}
+
+		private void menuItemSave_Click(object sender, System.EventArgs e)
+		{
+			dataStore.WriteDataStore(statusBar);
 		}
 
 		private void menuItemExit_Click(object sender, System.EventArgs e)
@@ -401,7 +464,8 @@ namespace PingGraph2
 		}
 
 		/// <summary>
-		/// Queues the pings that are due and shows each host that has a new result.
+		/// Queues the pings that are due, and shows each host that has a new result and hands it
+		/// to the alarms, which mail once per change.
 		/// </summary>
 		private void timerUpdate_Tick(object sender, System.EventArgs e)
 		{
@@ -417,6 +481,18 @@ namespace PingGraph2
 					{
 						host.bDirty = false;
 						host.RebuildHostStats(listView);
+						if (host.receivedPingInfo.Count > 0)
+						{
+							myPingInfo ping = (myPingInfo)host.receivedPingInfo[host.receivedPingInfo.Count - 1];
+							if (DataStore.bEmailUnreachable)
+							{
+								host.Down = ping.bTimeout;
+							}
+							if (DataStore.bEmailThreshold)
+							{
+								host.Slow = ((int)ping.fAveragePing) > host.iWarningThreshold;
+							}
+						}
 					}
 				}
 			}
@@ -451,6 +527,12 @@ namespace PingGraph2
 
 		private void menuItemAdd_Click(object sender, System.EventArgs e)
 		{
+			// More than two hosts is one of the benefits of registering that FormAbout lists.
+			if (!DataStore.Registered && dataStore.hostArray.Count >= 2)
+			{
+				MessageBox.Show("An unregistered copy graphs at most 2 hosts. See Help, About to register.", "Unregistered");
+				return;
+			}
 			FormNewEdit form = new FormNewEdit();
 			// Shows the first step's description in place of the designer's placeholder.
 			form.FrequencyInt = 0;
@@ -516,6 +598,39 @@ namespace PingGraph2
 			HostElement host = (HostElement)listView.SelectedItems[0].Tag;
 			dataStore.RemoveHost(statusBar, host.Name);
 			dataStore.RebuildHosts(statusBar, listView);
+		}
+
+		private void menuItemConfig_Click(object sender, System.EventArgs e)
+		{
+			FormConfig form = new FormConfig();
+			if (form.ShowDialog(this) == DialogResult.OK)
+			{
+				DataStore.Average = (int)form.numericUpDownAverage.Value;
+				DataStore.MaxPing = (int)form.numericUpDownPingTime.Value;
+				DataStore.DateFormat = form.comboBoxDateFormat.SelectedIndex;
+				DataStore.colorPing = form.PingColor;
+				DataStore.colorBandwidth = form.BandwidthColor;
+				DataStore.strServer = form.textBoxServer.Text;
+				DataStore.strTo = form.textBoxTo.Text;
+				DataStore.strFrom = form.textBoxFrom.Text;
+				DataStore.strSubject = form.textBoxSubject.Text;
+				DataStore.bEmailThreshold = form.checkBoxThreshold.Checked;
+				DataStore.bEmailUnreachable = form.checkBoxUnreachable.Checked;
+				DataStore.bVerifyExit = form.checkBoxVerifyExit.Checked;
+				DataStore.VRangeDynamic = form.radioButtonVRangeDynamic.Checked;
+				DataStore.VRange = (int)form.numericUpDownVRange.Value;
+				DataStore.VBRangeDynamic = form.radioButtonVBRangeDynamic.Checked;
+				DataStore.VBRange = (int)form.numericUpDownVBRange.Value;
+				panelGraph.Invalidate();
+			}
+			form.Dispose();
+		}
+
+		private void menuItemAbout_Click(object sender, System.EventArgs e)
+		{
+			FormAbout form = new FormAbout();
+			form.ShowDialog(this);
+			form.Dispose();
 		}
 	}
 }
