@@ -70,21 +70,23 @@ namespace PingGraph2.Tests
 				Ui.AddPing(host, DateTime.Now.AddMinutes(-1), 10, false);
 
 				// A one-hour window has a marker every ten minutes: a black line down the chart.
-				Bitmap bitmap = Ui.Paint(form);
 				int markers = 0;
-				for (int x = 80; x < bitmap.Width; x++)
+				using (Bitmap bitmap = Ui.Paint(form))
 				{
-					int black = 0;
-					for (int y = 0; y < bitmap.Height; y++)
+					for (int x = 80; x < bitmap.Width; x++)
 					{
-						if (bitmap.GetPixel(x, y).ToArgb() == Color.Black.ToArgb())
+						int black = 0;
+						for (int y = 0; y < bitmap.Height; y++)
 						{
-							black++;
+							if (bitmap.GetPixel(x, y).ToArgb() == Color.Black.ToArgb())
+							{
+								black++;
+							}
 						}
-					}
-					if (black > bitmap.Height / 2)
-					{
-						markers++;
+						if (black > bitmap.Height / 2)
+						{
+							markers++;
+						}
 					}
 				}
 				Assert.InRange(markers, 5, 7);

@@ -52,9 +52,9 @@ namespace PingGraph2.Tests
 
 		/// <summary>
 		/// Calls answer on the first open form that match accepts, from inside the modal loop of
-		/// whatever dialog the code under test shows. Dispose the timer to stop waiting.
+		/// whatever dialog the code under test shows.
 		/// </summary>
-		public static System.Windows.Forms.Timer WhenShown(Func<Form, bool> match, Action<Form> answer)
+		public static void WhenShown(Func<Form, bool> match, Action<Form> answer)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 50;
@@ -71,12 +71,11 @@ namespace PingGraph2.Tests
 				}
 			};
 			timer.Start();
-			return timer;
 		}
 
-		public static System.Windows.Forms.Timer WhenShown<T>(Action<T> answer) where T : Form
+		public static void WhenShown<T>(Action<T> answer) where T : Form
 		{
-			return WhenShown(open => open is T, open => answer((T)open));
+			WhenShown(open => open is T, open => answer((T)open));
 		}
 
 		public static bool IsMessageBox(Form open)
