@@ -293,11 +293,13 @@ namespace PingGraph
                 {
                     string dataFileName = Application.CommonAppDataPath + "\\" + this.HostName + ".xml";
                     XmlSerializer reader = new XmlSerializer(typeof(HostControlData));
-                    TextReader file = new StreamReader(dataFileName);
                     // This replaces the whole data object, including settings and stored history.
-                    // Any failure listed below leaves the current defaults in place.
-                    this.hostControlData = (HostControlData)reader.Deserialize(file);
-                    file.Close();
+                    // Any failure listed below leaves the current defaults in place, and the
+                    // file is closed either way.
+                    using (TextReader file = new StreamReader(dataFileName))
+                    {
+                        this.hostControlData = (HostControlData)reader.Deserialize(file);
+                    }
                 }
                 catch (DirectoryNotFoundException)
                 {
@@ -769,12 +771,11 @@ namespace PingGraph
 
         private void PaintBackground(object sender, PaintEventArgs e)
         {
+            SolidBrush textBrush = new SolidBrush(Settings.Default.PingColor);
+            Pen timeoutPen = new Pen(Settings.Default.TimeoutColor);
+            Pen linePen = new Pen(Settings.Default.LineColor);
             try
             {
-                SolidBrush textBrush = new SolidBrush(Settings.Default.PingColor);
-                Pen timeoutPen = new Pen(Settings.Default.TimeoutColor);
-                Pen linePen = new Pen(Settings.Default.LineColor);
-
                 e.Graphics.Clear(Settings.Default.GraphColor);
                 labelHostName.BackColor = Settings.Default.GraphColor;
 
@@ -916,14 +917,20 @@ namespace PingGraph
             {
                 Form1.MessageText("PaintBackground failure.\r\nException for " + this.HostName + ": " + ex.ToString());
             }
+            finally
+            {
+                textBrush.Dispose();
+                timeoutPen.Dispose();
+                linePen.Dispose();
+            }
         }
 
         private void PaintPingData(object sender, PaintEventArgs e)
         {
+            Pen drawPen = new Pen(Settings.Default.PingColor);
+            Pen timeoutPen = new Pen(Settings.Default.TimeoutColor);
             try
             {
-                Pen drawPen = new Pen(Settings.Default.PingColor);
-                Pen timeoutPen = new Pen(Settings.Default.TimeoutColor);
                 Point origin = new Point(0, 0);
                 int drawX;
                 int drawY;
@@ -983,14 +990,19 @@ namespace PingGraph
             {
                 Form1.MessageText("PaintPingData failure.\r\nException for " + this.HostName + ": " + ex.ToString());
             }
+            finally
+            {
+                drawPen.Dispose();
+                timeoutPen.Dispose();
+            }
         }
 
         private void PaintBandwidthData(object sender, PaintEventArgs e)
         {
+            Pen drawPen = new Pen(Settings.Default.BandwidthColor);
+            SolidBrush textBrush = new SolidBrush(Settings.Default.BandwidthColor);
             try
             {
-                Pen drawPen = new Pen(Settings.Default.BandwidthColor);
-                SolidBrush textBrush = new SolidBrush(Settings.Default.BandwidthColor);
                 Point origin = new Point(0, 0);
                 int drawX;
                 int drawY;
@@ -1064,6 +1076,11 @@ namespace PingGraph
             {
                 Form1.MessageText("PaintBandwidthData failure.\r\nException for " + this.HostName + ": " + ex.ToString());
             }
+            finally
+            {
+                drawPen.Dispose();
+                textBrush.Dispose();
+            }
         }
 
         private void FillStatLabels()
@@ -1128,11 +1145,13 @@ namespace PingGraph
                     this.labelLossPercent.ForeColor = Settings.Default.PingColor;
                     if (count > 0)
                     {
-                        this.labelMinimum.Text = low.ToString() + " ms";
-                        this.labelMaximum.Text = high.ToString() + " ms";
-                        // count includes lost pings, so they are in the divisor for both the
-                        // average and the loss. For example, 2 lost out of 10 shows 20%.
-                        this.labelAverage.Text = (sum / count).ToString() + " ms";
+                        // Only answered pings give a time. When every one was lost, the times
+                        // show placeholders and only the loss is shown.
+                        this.labelMinimum.Text = (count > lost) ? low.ToString() + " ms" : "---";
+                        this.labelMaximum.Text = (count > lost) ? high.ToString() + " ms" : "---";
+                        // Lost pings count toward the loss but not the average. For example, 2
+                        // lost out of 10 shows 20%, and the average is over the other 8.
+                        this.labelAverage.Text = (count > lost) ? (sum / (count - lost)).ToString() + " ms" : "---";
                         this.labelLossPercent.Text = ((100 * lost) / count).ToString() + "%";
                     }
                     else

@@ -848,9 +848,9 @@ namespace PingGraph2
 								// iCount is at least 1 here, because the ping just added is always
 								// visited.
 								pingSent.fPacketLoss = ((float)iTimeouts) / ((float)iCount);
-								// If every visited ping timed out, iTotalCount is 0 and this float
-								// division gives NaN rather than throwing.
-								pingSent.fAveragePing = fTotalLatency / (iTotalCount);
+								// If every visited ping timed out, iTotalCount is 0 and zero is stored,
+								// as for the two extremes below.
+								pingSent.fAveragePing = (iTotalCount > 0)? fTotalLatency / (iTotalCount) : 0;
 								// The two extremes start at sentinel values. If no ping in the
 								// window succeeded, they never cross, and zero is stored for both.
 								if (fMaxLatency > fMinLatency)

@@ -18,8 +18,16 @@ namespace PingGraph2.Tests
 			try
 			{
 				form.dataStore.AddHost(form.statusBar, "localhost", "localhost", TimeSpan.FromSeconds(5));
+				// A name that doesn't resolve never answers; its two lookup messages come first.
+				Ui.WhenShown(Ui.IsMessageBox, first =>
+				{
+					first.DialogResult = DialogResult.OK;
+					Ui.WhenShown(open => Ui.IsMessageBox(open) && open != first, second => second.DialogResult = DialogResult.OK);
+				});
+				form.dataStore.AddHost(form.statusBar, "nosuchhost.invalid", "down", TimeSpan.FromSeconds(5));
 				form.dataStore.RebuildHosts(form.statusBar, form.listView);
 				ListViewItem item = form.listView.Items[0];
+				ListViewItem down = form.listView.Items[1];
 
 				Assert.True(Ui.Pump(() => item.SubItems.Count == 7 && item.SubItems[2].Text != "", 30000));
 				for (int column = 1; column <= 4; column++)
@@ -27,6 +35,11 @@ namespace PingGraph2.Tests
 					Assert.True(int.Parse(item.SubItems[column].Text) > 0, item.SubItems[column].Text);
 				}
 				Assert.Equal("0%", item.SubItems[5].Text);
+
+				// With every ping lost there is no time to average: the row shows zeros.
+				Assert.True(Ui.Pump(() => down.SubItems.Count == 7 && down.SubItems[5].Text != "", 30000));
+				Assert.Equal(new string[] { "0", "0", "0", "0", "100%" },
+					new string[] { down.SubItems[1].Text, down.SubItems[2].Text, down.SubItems[3].Text, down.SubItems[4].Text, down.SubItems[5].Text });
 			}
 			finally
 			{
