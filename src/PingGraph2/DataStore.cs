@@ -287,14 +287,18 @@ namespace PingGraph2
 			catch
 			{}
 		}
-		public void WriteDataStore(StatusBar statusBar)
+		/// <summary>
+		/// Returns true once host.xml has been written whole. A failure shows its message.
+		/// </summary>
+		public bool WriteDataStore(StatusBar statusBar)
 		{
+			bool bWritten = false;
 			timeSaved = DateTime.Now;
 			// Nothing is written for an unregistered copy, but timeSaved is still updated before
 			// the check.
 			if (!Registered)
 			{
-				return;
+				return bWritten;
 			}
 			try
 			{
@@ -400,6 +404,7 @@ namespace PingGraph2
 						}
 						writer.WriteEndElement();
 						writer.WriteWhitespace("\n");
+						bWritten = true;
 					}
 					catch (Exception ex)
 					{
@@ -407,13 +412,18 @@ namespace PingGraph2
 					}
 					writer.Close();
 				}
-				catch {}
+				catch (Exception ex)
+				{
+					bWritten = false;
+					MessageBox.Show(ex.ToString(), "Exception");
+				}
 			}
 			try
 			{
 				statusBar.Panels[0].Text = "Ready";
 			}
 			catch{}
+			return bWritten;
 		}
 		public void ReadDataStore(StatusBar statusBar)
 		{
@@ -485,12 +495,12 @@ namespace PingGraph2
 								{
 									FileInfo[] files = host.GetFiles("host.xml");
 
-									// The file's creation time is compared, but the folder's
-									// creation time is what gets stored as the running newest.
+									// The file's creation time is compared and stored as the
+									// running newest.
 									if (files[0].CreationTime > newestCreationTime)
 									{
 										strAppData = host.FullName;
-										newestCreationTime = host.CreationTime;
+										newestCreationTime = files[0].CreationTime;
 									}
 								}
 								catch
@@ -644,8 +654,15 @@ namespace PingGraph2
 							  reader.Read();
 						   }
 						}
-						catch 
+						catch (FileNotFoundException)
 						{
+						}
+						catch (Exception ex)
+						{
+							// A file that can't be read to its end is not migrated, so the old
+							// folders are kept.
+							bMigrate = false;
+							MessageBox.Show(ex.ToString(), "Exception");
 						}
 						reader.Close();
 					}
@@ -653,12 +670,14 @@ namespace PingGraph2
 				}
 			}
 			// After migration the data is saved into this version's folder before the old folders
-			// are offered for deletion. Only the current folder survives if the user says yes.
+			// are offered for deletion, and they are offered only once that save has worked. Only
+			// the current folder survives if the user says yes.
 			if (bMigrate)
 			{
 				strAppData = Application.CommonAppDataPath;
-				WriteDataStore(statusBar);
-				DialogResult result = MessageBox.Show("Data has been copied. Would you like to remove old data for previous versions?", "Update", System.Windows.Forms.MessageBoxButtons.YesNo);
+				DialogResult result = DialogResult.No;
+				if (WriteDataStore(statusBar))
+					result = MessageBox.Show("Data has been copied. Would you like to remove old data for previous versions?", "Update", System.Windows.Forms.MessageBoxButtons.YesNo);
 				if (result == DialogResult.Yes)
 				{
 					string	strPath = strAppData.Substring(0, strAppData.LastIndexOf('\\'));

@@ -21,10 +21,10 @@ namespace PingGraph2
 				// Any failure shows a modal box, blocking the calling thread until dismissed.
 				try
 				{
-					SmtpClient smtp;
-
-					smtp = new SmtpClient( DataStore.strServer );
-                    smtp.Send(DataStore.strFrom, DataStore.strTo, DataStore.strSubject, strBody);
+					using( SmtpClient smtp = new SmtpClient( DataStore.strServer ) )
+					{
+						smtp.Send(DataStore.strFrom, DataStore.strTo, DataStore.strSubject, strBody);
+					}
 				}
 				catch
 				{

@@ -166,11 +166,6 @@ namespace PingGraph2
 		public static void Draw(Panel panel, ListView list, PaintEventArgs e)
 		{
 			
-			SolidBrush pingBrush = new SolidBrush(DataStore.colorPing);
-			SolidBrush bandwidthBrush = new SolidBrush(DataStore.colorBandwidth);
-			Pen pingPen = new Pen(DataStore.colorPing);
-			Pen bandwidthPen = new Pen(DataStore.colorBandwidth);    
-     
 			int count = list.CheckedItems.Count;
 			if (count < 1)
 				return;
@@ -198,6 +193,12 @@ namespace PingGraph2
 			// Every checked host gets an equal share of the panel height. Count is at least 1
 			// here.
 			float fChartHeight = (float)panel.ClientRectangle.Height / (float)count;
+
+			// These are made after the early returns above and disposed at the end of the paint.
+			SolidBrush pingBrush = new SolidBrush(DataStore.colorPing);
+			SolidBrush bandwidthBrush = new SolidBrush(DataStore.colorBandwidth);
+			Pen pingPen = new Pen(DataStore.colorPing);
+			Pen bandwidthPen = new Pen(DataStore.colorBandwidth);
 
 			// The name font scales to a tenth of the chart height, never below 8 pt.
 			Font fontSmall = new Font("Arial", Math.Max(fChartHeight * 0.1f, 8));
@@ -437,11 +438,13 @@ namespace PingGraph2
 						}
 					
 						// Negative bandwidth is treated as no reading, so the bandwidth line
-						// breaks there while the ping line continues.
+						// breaks there, on both sides, while the ping line continues.
 						if (pingInfo.fAverageBandwidth < 0)
 						{
 							ptOldB.Y = 0;
 							ptOldB.X = 0;
+							ptNewB.Y = 0;
+							ptNewB.X = 0;
 						}
 					
 					
@@ -485,6 +488,11 @@ namespace PingGraph2
 					MessageBox.Show(ex.ToString(), "Exception");
 				}
 			}
+			pingBrush.Dispose();
+			bandwidthBrush.Dispose();
+			pingPen.Dispose();
+			bandwidthPen.Dispose();
+			fontSmall.Dispose();
 		}
 	}
 }
