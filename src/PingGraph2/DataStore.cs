@@ -298,7 +298,7 @@ namespace PingGraph2
 			// the check.
 			if (!Registered)
 			{
-				return bWritten;
+				return false;
 			}
 			try
 			{
