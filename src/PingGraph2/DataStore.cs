@@ -821,8 +821,8 @@ namespace PingGraph2
 								int		iTimeouts = 0;
 								float	fTotalLatency = 0;
 								int		iTotalCount = 0;
-								float	fMaxLatency = 1000000;
-								float	fMinLatency = 0;
+								float	fMinLatency = 1000000;
+								float	fMaxLatency = 0;
 								int		iCount = 0;
 								// The window walks back from the newest ping and stops once
 								// Average samples with usable bandwidth are found. Timeouts and
@@ -846,13 +846,13 @@ namespace PingGraph2
 										float	fLocalPing = (float)(currentPing.Duration().TotalMilliseconds);
 										fTotalLatency += fLocalPing;
 										iTotalCount++;
-										if (fLocalPing > fMinLatency)
-										{
-											fMinLatency = fLocalPing;
-										}
-										if (fLocalPing < fMaxLatency)
+										if (fLocalPing > fMaxLatency)
 										{
 											fMaxLatency = fLocalPing;
+										}
+										if (fLocalPing < fMinLatency)
+										{
+											fMinLatency = fLocalPing;
 										}
 									}
 								}
@@ -872,15 +872,15 @@ namespace PingGraph2
 								pingSent.fAveragePing = (iTotalCount > 0)? fTotalLatency / (iTotalCount) : 0;
 								// The two extremes start at sentinel values. If no ping in the
 								// window succeeded, they never cross, and zero is stored for both.
-								if (fMaxLatency > fMinLatency)
+								if (fMinLatency > fMaxLatency)
 								{
 									pingSent.fMinPing = 0;
 									pingSent.fMaxPing = 0;
 								}
 								else
 								{
-									pingSent.fMinPing = fMaxLatency;
-									pingSent.fMaxPing = fMinLatency;
+									pingSent.fMinPing = fMinLatency;
+									pingSent.fMaxPing = fMaxLatency;
 								}
 
 								// Marks the host as changed since the last redraw.
