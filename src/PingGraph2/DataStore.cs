@@ -451,10 +451,10 @@ namespace PingGraph2
 				{
 					string	strPath = strAppData.Substring(0, strAppData.LastIndexOf('\\'));
 					DirectoryInfo directoryParent = new DirectoryInfo(strPath);
-					DirectoryInfo[] hostDirs = directoryParent.GetDirectories("*");
-					foreach (DirectoryInfo host in hostDirs)
+					DirectoryInfo[] versionDirs = directoryParent.GetDirectories("*");
+					foreach (DirectoryInfo versionDir in versionDirs)
 					{
-						strAppData = host.FullName;
+						strAppData = versionDir.FullName;
 						StreamReader	streamKeyRead = File.OpenText(strAppData + @"\key.dat");
 						strKey = streamKeyRead.ReadToEnd();
 						streamKeyRead.Close();
@@ -486,20 +486,20 @@ namespace PingGraph2
 						{
 							string	strPath = strAppData.Substring(0, strAppData.LastIndexOf('\\'));
 							DirectoryInfo directoryParent = new DirectoryInfo(strPath);
-							DirectoryInfo[] hostDirs = directoryParent.GetDirectories("*");
-							strAppData = hostDirs[0].FullName;
+							DirectoryInfo[] versionDirs = directoryParent.GetDirectories("*");
+							strAppData = versionDirs[0].FullName;
 							DateTime	newestCreationTime = new DateTime(0);
-							foreach (DirectoryInfo host in hostDirs)
+							foreach (DirectoryInfo versionDir in versionDirs)
 							{
 								try
 								{
-									FileInfo[] files = host.GetFiles("host.xml");
+									FileInfo[] files = versionDir.GetFiles("host.xml");
 
 									// The file's creation time is compared and stored as the
 									// running newest.
 									if (files[0].CreationTime > newestCreationTime)
 									{
-										strAppData = host.FullName;
+										strAppData = versionDir.FullName;
 										newestCreationTime = files[0].CreationTime;
 									}
 								}
@@ -682,12 +682,12 @@ namespace PingGraph2
 				{
 					string	strPath = strAppData.Substring(0, strAppData.LastIndexOf('\\'));
 					DirectoryInfo directoryParent = new DirectoryInfo(strPath);
-					DirectoryInfo[] hostDirs = directoryParent.GetDirectories("*");
-					foreach (DirectoryInfo host in hostDirs)
+					DirectoryInfo[] versionDirs = directoryParent.GetDirectories("*");
+					foreach (DirectoryInfo versionDir in versionDirs)
 					{
-						if (host.FullName != strAppData)
+						if (versionDir.FullName != strAppData)
 						{
-							host.Delete(true);
+							versionDir.Delete(true);
 						}
 					}
 				}
