@@ -341,7 +341,7 @@ namespace PingGraph
                     // The thumb size is proportional to the visible share of history. For example,
                     // a 60-minute window over 240 minutes of history with Maximum 1000 gives a
                     // LargeChange of 250.
-                    double windowPortion = (double)this.timeWindow.Ticks / (double)adjustedOffset.Ticks;
+                    double windowPortion = (double)this.timeWindow.Ticks / adjustedOffset.Ticks;
                     this.hScrollBarTime.LargeChange = (int)(this.hScrollBarTime.Maximum * windowPortion);
                     // Resizing always jumps the view back to the live end, with no offset.
                     this.hScrollBarTime.Value = this.hScrollBarTime.Maximum;
@@ -798,8 +798,8 @@ namespace PingGraph
                 SetUpTimeDividerDistance();
                 // Pixels per major division. For example, 500 usable pixels over a 60-minute
                 // window with 10-minute dividers is 500 / 6 ≈ 83.3.
-                drawPixelsPerTimeDivider = (float)(pictureBoxGraph.ClientRectangle.Width - graphEdgeBuffer) / ((float)timeWindow.Ticks / (float)timeDivider.Ticks);
-                drawPixelsPerSubDivider = (float)(pictureBoxGraph.ClientRectangle.Width - graphEdgeBuffer) / ((float)timeWindow.Ticks / (float)timeSubDivider.Ticks);
+                drawPixelsPerTimeDivider = (float)(pictureBoxGraph.ClientRectangle.Width - graphEdgeBuffer) / ((float)timeWindow.Ticks / timeDivider.Ticks);
+                drawPixelsPerSubDivider = (float)(pictureBoxGraph.ClientRectangle.Width - graphEdgeBuffer) / ((float)timeWindow.Ticks / timeSubDivider.Ticks);
                 paintAdjustedOffset = DateTime.Now - this.righthandOffset;
                 // This rounds down to a whole divider boundary, so labels read as even times.
                 drawStartTime = new DateTime(paintAdjustedOffset.Ticks - (paintAdjustedOffset.Ticks % this.timeDivider.Ticks));

@@ -764,7 +764,7 @@ namespace PingGraph2
 								{
 									if (iLargeEchoReply > 200)
 									{
-										pingSent.fBandwidth = (int)(2150/iLargeEchoReply);
+										pingSent.fBandwidth = 2150/iLargeEchoReply;
 									}
 									else if (iLargeEchoReply == 0)
 									{
@@ -772,7 +772,7 @@ namespace PingGraph2
 									}
 									else
 									{
-										pingSent.fBandwidth = (int)((100+(2*host.iPingMax))/iLargeEchoReply);
+										pingSent.fBandwidth = (100+(2*host.iPingMax))/iLargeEchoReply;
 									}
 								}
 								else
@@ -783,7 +783,7 @@ namespace PingGraph2
 									// = 75.2. The second comes from the large round trip alone:
 									// (100+1536)/30 = 54.
 									float	fb1 = (float)(host.iPingMax-host.iPingSize)*2/(iLargeEchoReply-iEchoReply);
-									float	fb2 = (float)((100+(2*host.iPingMax))/iLargeEchoReply);
+									float	fb2 = (100+(2*host.iPingMax))/iLargeEchoReply;
 									pingSent.fBandwidth = (fb1+fb2)/2;
 								}
 								// 10000 marks a sample as unusable. The averaging loop counts only
@@ -866,7 +866,7 @@ namespace PingGraph2
 								}
 								// iCount is at least 1 here, because the ping just added is always
 								// visited.
-								pingSent.fPacketLoss = ((float)iTimeouts) / ((float)iCount);
+								pingSent.fPacketLoss = (float)iTimeouts / iCount;
 								// If every visited ping timed out, iTotalCount is 0 and zero is stored,
 								// as for the two extremes below.
 								pingSent.fAveragePing = (iTotalCount > 0)? fTotalLatency / (iTotalCount) : 0;

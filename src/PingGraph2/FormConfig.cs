@@ -94,17 +94,17 @@ namespace PingGraph2
                 
                 // Accepted ranges are Average 1 to 100 (the default Maximum), MaxPing 1000 to
                 // 15000, DateFormat 0 or 1 for the two items, and VRange and VBRange 10 to 10000.
-                numericUpDownAverage.Value = (decimal)DataStore.Average;
-                numericUpDownPingTime.Value = (decimal)DataStore.MaxPing;
+                numericUpDownAverage.Value = DataStore.Average;
+                numericUpDownPingTime.Value = DataStore.MaxPing;
                 comboBoxDateFormat.SelectedIndex = DataStore.DateFormat;
 
                 // Both buttons are set from the one flag so exactly one of the pair is checked.
                 radioButtonVRangeDynamic.Checked = DataStore.VRangeDynamic;
                 radioButtonVRangeFixed.Checked = !DataStore.VRangeDynamic;
-                numericUpDownVRange.Value = (decimal)DataStore.VRange;
+                numericUpDownVRange.Value = DataStore.VRange;
                 radioButtonVBRangeDynamic.Checked = DataStore.VBRangeDynamic;
                 radioButtonVBRangeFixed.Checked = !DataStore.VBRangeDynamic;
-                numericUpDownVBRange.Value = (decimal)DataStore.VBRange;
+                numericUpDownVBRange.Value = DataStore.VBRange;
 			}
 			catch
 			{

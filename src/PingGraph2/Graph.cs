@@ -192,7 +192,7 @@ namespace PingGraph2
 			
 			// Every checked host gets an equal share of the panel height. Count is at least 1
 			// here.
-			float fChartHeight = (float)panel.ClientRectangle.Height / (float)count;
+			float fChartHeight = (float)panel.ClientRectangle.Height / count;
 
 			// These are made after the early returns above and disposed at the end of the paint.
 			SolidBrush pingBrush = new SolidBrush(DataStore.colorPing);
@@ -244,7 +244,7 @@ namespace PingGraph2
 				}
 				
 				// max	==== 100% of the bottom
-				TimeSpan pingMax = new TimeSpan((long)(DataStore.VRange * TimeSpan.TicksPerMillisecond));
+				TimeSpan pingMax = new TimeSpan(DataStore.VRange * TimeSpan.TicksPerMillisecond);
 				if (DataStore.VRangeDynamic)
 					pingMax = host.GetPingMax();
 					
@@ -359,7 +359,7 @@ namespace PingGraph2
 					continue;
 				
 				// max	==== 100% of the bottom
-				TimeSpan pingMax = new TimeSpan((long)(DataStore.VRange * TimeSpan.TicksPerMillisecond));
+				TimeSpan pingMax = new TimeSpan(DataStore.VRange * TimeSpan.TicksPerMillisecond);
 				if (DataStore.VRangeDynamic)
 					pingMax = host.GetPingMax();
 					
