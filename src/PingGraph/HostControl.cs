@@ -514,9 +514,7 @@ namespace PingGraph
                     if ((!this.alarmActive) && (this.errorCount >= this.hostControlData.emailErrorCount))
                     {
                         this.alarmActive = true;
-                        string msg = "\r\n";
-
-                        msg = "PingGraph has detected that this host has exceeded its warning ping time threshold:\r\n";
+                        string msg = "PingGraph has detected that this host has exceeded its warning ping time threshold:\r\n";
                         msg += this.hostControlData.hostName + " (Alias = " + this.hostControlData.hostAlias + ")\r\n";
                         msg += "Threshold = " + this.hostControlData.alarmThreshold.ToString() + " milliseconds.\r\n";
                         if (latestPing.timeout)

@@ -53,8 +53,7 @@ namespace PingGraph2
 
 				try
 				{
-					IPHostEntry newEntry = new IPHostEntry();
-					newEntry = Dns.GetHostEntry(value);
+					IPHostEntry newEntry = Dns.GetHostEntry(value);
 					strName = value;
 					hostEntry = newEntry; 
 
@@ -91,8 +90,7 @@ namespace PingGraph2
 				// Mail goes only on the change from up to down, so one outage sends one message.
 				if (!bDown && value)
 				{
-					string strTemp = "";
-					strTemp = "PingGraph has detected that this host can not be reached:\r\n";
+					string strTemp = "PingGraph has detected that this host can not be reached:\r\n";
 					strTemp += Name + " (Alias = " + Alias + ")\r\n\r\n";
 					strTemp += DateTime.Now.ToLongTimeString() + "\r\n";
 					strTemp += DateTime.Now.ToLongDateString() + "\r\n\r\n";
@@ -116,8 +114,7 @@ namespace PingGraph2
 				{
 					int last = receivedPingInfo.Count - 1;
 					int average = (int)((myPingInfo)receivedPingInfo[last]).fAveragePing;
-					string strTemp = "";
-					strTemp = "PingGraph has detected that this host has exceeded its warning ping time threshold:\r\n";
+					string strTemp = "PingGraph has detected that this host has exceeded its warning ping time threshold:\r\n";
 					strTemp += Name + " (Alias = " + Alias + ")\r\n";
 					strTemp += "Threshold = " + iWarningThreshold.ToString() + " milliseconds.\r\n";
 					strTemp += "Current average = " + average + " milliseconds.\r\n\r\n";
@@ -140,23 +137,19 @@ namespace PingGraph2
 		{
 		
 			bool delta = true;
-			string output = "";
 
 			if (pendingPingInfo.Count > 0)
 			{
-				output += "Pending >0. ";
 				myPingInfo ping = (myPingInfo)pendingPingInfo[pendingPingInfo.Count-1];
 				delta = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
 			}
 			else if (sentPingInfo.Count > 0)
 			{
-				output += "Sent >0. ";
 				myPingInfo ping = (myPingInfo)sentPingInfo[sentPingInfo.Count-1];
 				delta = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
 			}
 			else if (receivedPingInfo.Count > 0)
 			{
-				output += "Received >0. ";
 				myPingInfo ping = (myPingInfo)receivedPingInfo[receivedPingInfo.Count-1];
 				delta = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
 			}
@@ -176,15 +169,10 @@ namespace PingGraph2
 		/// </summary>
 		public ListViewItem GetMatchingItem(ListView list)
 		{
-			HostElement temp = new HostElement();
-			ListViewItem item = new ListViewItem();
-
-			foreach (ListViewItem item2 in list.Items)
+			foreach (ListViewItem item in list.Items)
 			{
-				temp = (HostElement)item2.Tag;
-				if (this == temp)
+				if (this == (HostElement)item.Tag)
 				{
-					item = item2; 
 					return item;
 				}
 			}
