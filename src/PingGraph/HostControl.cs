@@ -70,7 +70,7 @@ namespace PingGraph
         private Label labelAverage;
         private Label labelLast;
         private ContextMenuStrip contextMenuStripEditHost;
-        private ToolStripMenuItem aToolStripMenuItem;
+        private ToolStripMenuItem editTargetSettingsToolStripMenuItem;
         private ToolStripMenuItem deleteToolStripMenuItem;
         private ToolStripMenuItem moveUpToolStripMenuItem;
         private ToolStripMenuItem moveDownToolStripMenuItem;
@@ -1306,7 +1306,7 @@ namespace PingGraph
             this.EditSettings();
         }
 
-        private void aToolStripMenuItem_Click(object sender, EventArgs e)
+        private void editTargetSettingsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.EditSettings();
         }
@@ -1393,7 +1393,7 @@ namespace PingGraph
             this.components = new Container();
             this.pictureBoxGraph = new PictureBox();            
             this.contextMenuStripEditHost = new ContextMenuStrip(this.components);
-            aToolStripMenuItem = new ToolStripMenuItem();
+            editTargetSettingsToolStripMenuItem = new ToolStripMenuItem();
             deleteToolStripMenuItem = new ToolStripMenuItem();
             moveUpToolStripMenuItem = new ToolStripMenuItem();
             moveDownToolStripMenuItem = new ToolStripMenuItem();
@@ -1426,13 +1426,13 @@ namespace PingGraph
             this.pictureBoxGraph.DoubleClick += new EventHandler(this.pictureBoxGraph_DoubleClick);
             this.pictureBoxGraph.Paint += new PaintEventHandler(this.pictureBoxGraph_Paint);
             this.pictureBoxGraph.Resize += new EventHandler(this.pictureBoxGraph_Resize);
-            this.contextMenuStripEditHost.Items.AddRange(new ToolStripItem[] { aToolStripMenuItem, deleteToolStripMenuItem, moveUpToolStripMenuItem, moveDownToolStripMenuItem });
+            this.contextMenuStripEditHost.Items.AddRange(new ToolStripItem[] { editTargetSettingsToolStripMenuItem, deleteToolStripMenuItem, moveUpToolStripMenuItem, moveDownToolStripMenuItem });
             this.contextMenuStripEditHost.Name = "contextMenuStripEditHost";
             this.contextMenuStripEditHost.Size = new Size(181, 92);
-            aToolStripMenuItem.Name = "aToolStripMenuItem";
-            aToolStripMenuItem.Size = new Size(180, 22);
-            aToolStripMenuItem.Text = "&Edit Target Settings";
-            aToolStripMenuItem.Click += new EventHandler(this.aToolStripMenuItem_Click);
+            editTargetSettingsToolStripMenuItem.Name = "editTargetSettingsToolStripMenuItem";
+            editTargetSettingsToolStripMenuItem.Size = new Size(180, 22);
+            editTargetSettingsToolStripMenuItem.Text = "&Edit Target Settings";
+            editTargetSettingsToolStripMenuItem.Click += new EventHandler(this.editTargetSettingsToolStripMenuItem_Click);
             deleteToolStripMenuItem.Name = "deleteToolStripMenuItem";
             deleteToolStripMenuItem.Size = new Size(180, 22);
             deleteToolStripMenuItem.Text = "&Delete";
