@@ -210,8 +210,8 @@ namespace PingGraph2
 				Rectangle rectUs = GetRectForGraph(panel, fChartHeight, i);
 				
 				HostElement host = (HostElement)list.CheckedItems[i].Tag;
-				int x = host.receivedPingInfo.Count;
-				if (x < 1) 
+				int pingCount = host.receivedPingInfo.Count;
+				if (pingCount < 1) 
 					continue;
 				
 				if (rectUs.Height <= 0)
@@ -237,7 +237,7 @@ namespace PingGraph2
 					e.Graphics.DrawString(host.Name, fontSmall, Brushes.White, rectUs, formatCenter);
 				}
 
-				if (x < 2)
+				if (pingCount < 2)
 				{
 					e.Graphics.DrawString("Gathering Data...", font, Brushes.Black, rectUs, formatCenter);
 					continue;
@@ -351,8 +351,8 @@ namespace PingGraph2
 			{
 				Rectangle rectUs = GetRectForGraph(panel, fChartHeight, i);
 				HostElement host = (HostElement)list.CheckedItems[i].Tag;
-				int x = host.receivedPingInfo.Count;
-				if (x < 1) 
+				int pingCount = host.receivedPingInfo.Count;
+				if (pingCount < 1) 
 					continue;
 				
 				if (rectUs.Height <= 0)
