@@ -1060,13 +1060,13 @@ namespace PingGraph
                 // Draw tick marks and labels for KB/sec along the left side of the graph
                 for (int kbTag = this.millisecStepRate; kbTag < this.maxMilliseconds; kbTag += this.millisecStepRate)
                 {
-                    int thisKBWidth = (int)(((this.maxBandwidth) * kbTag) / this.maxMilliseconds);
+                    int thisKBPerSecond = (int)(((this.maxBandwidth) * kbTag) / this.maxMilliseconds);
                     int thisHeight = ((pictureBoxGraph.ClientRectangle.Height - ((this.GraphUsableHeight * kbTag) / this.maxMilliseconds)));
                     if (thisHeight > this.graphTopBuffer)
                     {
                         // x = 40 places this label beside the millisecond label, which is drawn at
                         // x = 0 inside the left buffer.
-                        e.Graphics.DrawString(thisKBWidth.ToString() + " kbyte/sec", graphFont, textBrush, 40, thisHeight - graphFont.Height / 2);
+                        e.Graphics.DrawString(thisKBPerSecond.ToString() + " kbyte/sec", graphFont, textBrush, 40, thisHeight - graphFont.Height / 2);
                     }
                 }
             }
@@ -1114,24 +1114,24 @@ namespace PingGraph
                     // from the newest and stopping before index 0.
                     for (int i = this.hostControlData.pings.Count - 1; (i > 0) && (count < this.averagingWindowSize); i--)
                     {
-                        PingInfo lastevent = this.hostControlData.pings[i];
-                        if (lastevent.size == this.hostControlData.smallPingSize)
+                        PingInfo info = this.hostControlData.pings[i];
+                        if (info.size == this.hostControlData.smallPingSize)
                         {
                             count++;
-                            if (lastevent.timeout)
+                            if (info.timeout)
                             {
                                 lost++;
                             }
                             else
                             {
-                                sum += lastevent.milliseconds;
-                                if (lastevent.milliseconds > high)
+                                sum += info.milliseconds;
+                                if (info.milliseconds > high)
                                 {
-                                    high = lastevent.milliseconds;
+                                    high = info.milliseconds;
                                 }
-                                if (lastevent.milliseconds < low)
+                                if (info.milliseconds < low)
                                 {
-                                    low = lastevent.milliseconds;
+                                    low = info.milliseconds;
                                 }
                             }
                         }

@@ -136,25 +136,25 @@ namespace PingGraph2
 		public void TestForPing()
 		{
 		
-			bool delta = true;
+			bool pingDue = true;
 
 			if (pendingPingInfo.Count > 0)
 			{
 				myPingInfo ping = (myPingInfo)pendingPingInfo[pendingPingInfo.Count-1];
-				delta = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
+				pingDue = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
 			}
 			else if (sentPingInfo.Count > 0)
 			{
 				myPingInfo ping = (myPingInfo)sentPingInfo[sentPingInfo.Count-1];
-				delta = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
+				pingDue = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
 			}
 			else if (receivedPingInfo.Count > 0)
 			{
 				myPingInfo ping = (myPingInfo)receivedPingInfo[receivedPingInfo.Count-1];
-				delta = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
+				pingDue = System.DateTime.Now.Subtract(frequency) > ping.timeQueued;
 			}
 
-			if (delta && pendingPingInfo.Count == 0)
+			if (pingDue && pendingPingInfo.Count == 0)
 			{
 				myPingInfo ping = new myPingInfo();
 				ping.timeQueued = System.DateTime.Now;
