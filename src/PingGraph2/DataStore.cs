@@ -451,10 +451,10 @@ namespace PingGraph2
 				{
 					string	strPath = strAppData.Substring(0, strAppData.LastIndexOf('\\'));
 					DirectoryInfo directoryParent = new DirectoryInfo(strPath);
-					DirectoryInfo[] versionDirs = directoryParent.GetDirectories("*");
-					foreach (DirectoryInfo versionDir in versionDirs)
+					DirectoryInfo[] hostDirs = directoryParent.GetDirectories("*");
+					foreach (DirectoryInfo host in hostDirs)
 					{
-						strAppData = versionDir.FullName;
+						strAppData = host.FullName;
 						StreamReader	streamKeyRead = File.OpenText(strAppData + @"\key.dat");
 						strKey = streamKeyRead.ReadToEnd();
 						streamKeyRead.Close();
